@@ -11,7 +11,7 @@ namespace PrivacyIconClientGui.COMCommands
     class Manageability_CommandsClassRetry : Manageability_CommandsClass
     {
         /// <summary>
-        /// Starts as NotChecked, the default enum value, and caches the presence check so the
+        /// Starts as Unknown, the default enum value, and caches the presence check so the
         /// interface is probed only once per instance.
         /// </summary>
         ComUtils.InterfaceMethodStatus _getCpuBrandStatus;
@@ -197,7 +197,7 @@ namespace PrivacyIconClientGui.COMCommands
         {
             // The probe runs before any call because older COM servers may not expose GetCPUBrand,
             // and calling a missing method would fail every time, so retrying would not help.
-            if (_getCpuBrandStatus == ComUtils.InterfaceMethodStatus.NotChecked)
+            if (_getCpuBrandStatus == ComUtils.InterfaceMethodStatus.Unknown)
             {
                 _getCpuBrandStatus = ComUtils.InterfaceMethodPresent(new Guid("7CABC14E-7C51-4AAA-AE3F-CFEB42D5016A"), "GetCPUBrand");
             }

@@ -1,4 +1,3 @@
-using CIL = PrivacyIconClientGui.Local.CommonStrings;
 
 namespace PrivacyIconClientGui.Common
 {
