@@ -8,8 +8,9 @@ using PrivacyIconClientGui.Common;
 using Microsoft.VisualBasic;
 using AMT_COM_InterfaceLib;
 using System.ServiceProcess;
+using static PrivacyIconClientGui.Common.Definitions;
 
-namespace PrivacyIconClientGui
+namespace PrivacyIconClientGui.BL
 {
     /// <summary>
     /// Thin layer between the forms and the data access layer; most calls log exceptions and return
@@ -20,6 +21,8 @@ namespace PrivacyIconClientGui
         public DataInfo dataInfo;
         public GUIStrings guiStrings;
         public DataInfoDataAccessLayer dataInfoDAL;
+        internal SystemReport systemReport;
+        private static DataInfoBusLogic current;
         public bool StartApplication
         {
             get
@@ -45,6 +48,35 @@ namespace PrivacyIconClientGui
             dataInfo = _dataInfo;
             guiStrings = _guiStrings;
             dataInfoDAL = new DataInfoDataAccessLayer(ref _dataInfo, ref _guiStrings);
+            systemReport = new SystemReport(ref _dataInfo, ref _guiStrings);
+            current = this;
+        }
+
+        /// <summary>
+        /// Reads the wireless link again and tells which side now controls it.
+        /// </summary>
+        public static EWLANControl GetWLANLinkInfo()
+        {
+            DataProvider.GetWLANLinkInfo(ref current.dataInfo);
+            return current.dataInfo.networkInformation.wirelessInfo.Control;
+        }
+
+        /// <summary>
+        /// Gathers the host's system values and the firmware's and puts them in the strings
+        /// of the system report. The power policy is read only when the SKU is known.
+        /// </summary>
+        public static void LoadSystemInfo(ref DataInfo dataInfo, ref DataInfoBusLogic dataInfoBL)
+        {
+            HostInfo hostInfo = new HostInfo();
+            DevicesInfo devicesInfo = new DevicesInfo();
+            WMIDataProvider.LoadHostInfo(hostInfo);
+            WMIDataProvider.LoadDevicesInfo(devicesInfo, dataInfo.commonServicesInfo.Enabled);
+            WMIDataProvider.LoadNICInfo(dataInfo, hostInfo);
+            if (dataInfo.generalInformation.AMTSKU != EAMTSKU.INFORMATION_UNAVAILABLE)
+            {
+                DataProvider.GetPowerPolicy(ref dataInfo.commonServicesInfo);
+            }
+            dataInfoBL.dataInfoDAL.LoadSystemInfoStrings(hostInfo, devicesInfo);
         }
 
         public void GetSKUInfo(ref DataInfo _dataInfo)
@@ -81,7 +113,7 @@ namespace PrivacyIconClientGui
         {
             try
             {
-                return dataInfoDAL.OpenUserInitiatedConnection();
+                return DataProvider.InitiatedUserConnection(out short status) && status == 0;
             }
             catch (Exception e) { Log.Exception("OpenUserInitiatedConnection", e); }
             return false;
@@ -93,7 +125,8 @@ namespace PrivacyIconClientGui
         {
             try
             {
-                return dataInfoDAL.GetNetworkConnectionStatus();
+                dataInfo.GetLmsProvider().Get_PTHI_CommandsClass().GetNetworkConnectionStatus(out short status, out _, out _);
+                return status;
             }
             catch (Exception e) { Log.Exception("GetNetworkConnectionStatus", e); }
             return (short)0;
@@ -102,7 +135,7 @@ namespace PrivacyIconClientGui
         {
             try
             {
-                return dataInfoDAL.CloseUserInitiatedConnection();
+                return DataProvider.CloseUserInitiatedConnection();
             }
             catch (Exception e) { Log.Exception("CloseUserInitiatedConnection", e); }
             return false;

@@ -8,7 +8,7 @@ using System.Globalization;
 using System.Threading;
 using System.Text;
 using PrivacyIconClientGui.Common;
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.Properties;
 
 namespace PrivacyIconClientGui.DAL
@@ -818,8 +818,8 @@ namespace PrivacyIconClientGui.DAL
                 }
 
                 // Local help texts are used only on the intranet and when the local policy is not
-                // known to be missing; an unknown tri-value counts as present.
-                if ((dataInfo._AMTInfo.AMTConnectionType == AMTConnectionType.Intranet) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ETriValue.FALSE))
+                // known to be missing; an unknown policy state counts as present.
+                if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS))
                 {
                     guiStrings._AMTTab.CIRA_HELP_GB=Resources.CIRA_HELP_GB_LOCAL;
                     guiStrings._AMTTab.CIRA_BTN_HELP = Resources.CIRA_BTN_HELP_LOCAL;

@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 using AMT_SW_GUI;
 using PrivacyIconClientGui.Common;
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.DAL;
 using PrivacyIconClientGui.BL;
 using System.Security.Principal;

@@ -14,7 +14,7 @@ using PrivacyIconClientGui.PIAService.KVMCoWork;
 using PrivacyIconClientGui.PIAService.Process;
 using PrivacyIconClientGui.PIAService.Channel;
 
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.PIAService.Send;
 using PrivacyIconClientGui.Properties;
 using System.Media;

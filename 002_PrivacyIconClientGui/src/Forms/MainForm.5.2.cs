@@ -11,7 +11,7 @@ using System.IO;
 using System.Management;
 using System.Collections;
 using PrivacyIconClientGui.Common;
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.BL;
 using PrivacyIconClientGui.DAL;
 using PrivacyIconClientGui.Properties;

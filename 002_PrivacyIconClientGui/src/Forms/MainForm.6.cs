@@ -5,7 +5,7 @@ using System.Management;
 using System.Windows.Forms;
 using PrivacyIconClientGui.Common;
 using PrivacyIconClientGui.Properties;
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.DAL;
 using Process = System.Diagnostics.Process;
 using PrivacyIconClientGui.GUIStyle;

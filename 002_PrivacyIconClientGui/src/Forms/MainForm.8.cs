@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 using PrivacyIconClientGui.BL;
 using PrivacyIconClientGui.Common;
-using PrivacyIconClientGui.Common.Definitions;
+using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.DAL;
 using PrivacyIconClientGui.Properties;
 using PrivacyIconClientGui.Settings;
