@@ -8,7 +8,7 @@ using System.Management;
 using AMT_COM_InterfaceLib;
 using AMT_SW_GUI;
 
-namespace PrivacyIconClientGui
+namespace PrivacyIconClientGui.Forms
 {
     public sealed partial class MainForm : Form
     {
@@ -59,7 +59,7 @@ namespace PrivacyIconClientGui
             // UI.
             try
             {
-                WebBrowserUtils.OpenDefaultBrowser("http://www.intel.com/go/smallbusinesstechnology");
+                UriHandlerUtils.OpenDefaultHanlder("http://www.intel.com/go/smallbusinesstechnology");
             }
             catch (Exception Exception)
             {

@@ -100,21 +100,21 @@ namespace PrivacyIconClientGui.DAL
                             if (InformationIsUnavailableIsSended == false)
                             {
                                 Log.Verbose("Send INFORMATION_UNAVAILABLE ...");
-                                UNSAlertArgs eventArg = new UNSAlertArgs();
+                                LMSAlertArgs eventArg = new LMSAlertArgs();
                                 eventArg.AlertId = 44;
                                 eventArg.dateTime = DateTime.Now;
 
-                                MainForm.Alert.RaiseUNSAlert(eventArg);
+                                Forms.MainForm.Alert.RaiseLMSAlert(eventArg);
                                 InformationIsUnavailableIsSended = true;
                             }
                             else
                             {
                                 Log.Verbose("Send SUBSCRIPTION_RESTORED ...");
-                                UNSAlertArgs eventArg = new UNSAlertArgs();
+                                LMSAlertArgs eventArg = new LMSAlertArgs();
                                 eventArg.AlertId = 45;
                                 eventArg.dateTime = DateTime.Now;
 
-                                MainForm.Alert.RaiseUNSAlert(eventArg);
+                                Forms.MainForm.Alert.RaiseLMSAlert(eventArg);
                                 InformationIsUnavailableIsSended = false;
                             }
                         }

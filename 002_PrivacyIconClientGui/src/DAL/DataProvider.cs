@@ -19,6 +19,8 @@ namespace PrivacyIconClientGui.DAL
 
         private static DataInfo _dataInfo;
 
+        private static IUnsAlert _alerts;
+
         private static ILmsProvider Lms => _dataInfo.GetLmsProvider();
 
         // A new wrapper for each query: creating one fails while the service is absent, and that
@@ -254,6 +256,11 @@ namespace PrivacyIconClientGui.DAL
                 di._MEInfo.CryptographySupport = ToEnabled(crypto);
                 di._MEInfo.LocalFWUpdate = ToEnabled(localUpdate);
             });
+            // The unique platform ID is supported where its state can be read.
+            if (!Try("GetManageabilityInfo(UPID)", () => { Pthi.GetUPIDFeatureState(out bool upid); di._PSRInfo.UpidStatus = ToEnabled(upid); }))
+            {
+                di._PSRInfo.UpidStatus = EEnabledStatus.NotSupported;
+            }
             Try("GetManageabilityInfo(Brand)", () => { Pthi.SkuMgrQualifiedBrandEntitlements(out uint brand); di._PSRInfo.Brand = brand; });
             GetSKUInfo(ref d);
         }
@@ -572,6 +579,54 @@ namespace PrivacyIconClientGui.DAL
             return kvm.EnableLanguageUpdate;
         }
 
+        /// <summary>
+        /// Subscribes to the service's alerts, again after the service restarted. Each alert is
+        /// kept in the event history and raised on the main window's Alert source.
+        /// </summary>
+        public static void SubscribeForEvents()
+        {
+            Try("SubscribeForEvents", () =>
+            {
+                if (_alerts != null)
+                {
+                    _alerts.OnAlertArrived -= OnAlertArrived;
+                }
+                _alerts = Lms.Get_UNSAlertClass();
+                _alerts.OnAlertArrived += OnAlertArrived;
+            });
+        }
+
+        private static void OnAlertArrived(ushort category, uint id, string message, string messageArg, string messageID, string dateTime)
+        {
+            Log.Verbose("Alert " + id + " " + message);
+            var alert = new LMSAlertArgs
+            {
+                AlertId = (int)id,
+                dateTime = DateTime.TryParse(dateTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime time) ? time : DateTime.Now,
+                param = messageArg
+            };
+            AddToEventHistory(alert);
+            Forms.MainForm.Alert.RaiseLMSAlert(alert);
+        }
+
+        /// <summary>
+        /// An event the user is not told of now, because notifications are off, stays marked as
+        /// new from the service so that its notification can follow later.
+        /// </summary>
+        private static void AddToEventHistory(LMSAlertArgs alert)
+        {
+            if (!Enum.IsDefined(typeof(EEventType), alert.AlertId))
+            {
+                return;
+            }
+            EventData e = new EventData((EEventType)alert.AlertId, alert.dateTime, !_dataInfo.generalInformation.ShowUserNotification);
+            _dataInfo.AllEvents[e.Key] = e;
+            _dataInfo.AllEvents.writeExistListToUserRegistry();
+        }
+
+        /// <summary>
+        /// The host side of the data this program keeps: the network settings.
+        /// </summary>
         public static void LoadHostInfo(ref DataInfo d)
         {
             GetNetworkInfo(ref d);

@@ -670,7 +670,7 @@ namespace PrivacyIconClientGui.Forms
                 lblLakeHoustonStateCaption.Visible = lakeHoustonExists;
                 lblLakeHoustonStateValue.Text = guiStrings.generalTab.lblLakeHoustonStateValue;
 
-                FillEventHistoryGrid(refreshData: true);
+                FillEventHistoryGrid(clearSelection: true);
 
                 SetToolTipEx(toolTipIMSS, lblAMTStateCaption, GetToolTipStr(guiStrings.generalTab.AMT_SERVICE_STATUS_HELP));
                 SetToolTipEx(toolTipIMSS, lblLakeHoustonStateCaption, GetToolTipStr(guiStrings.generalTab.LAKEHOUSTON_STATUS_HELP));                

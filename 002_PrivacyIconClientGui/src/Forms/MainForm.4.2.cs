@@ -7,20 +7,11 @@ using System.Windows.Forms;
 
 using PrivacyIconClientGui.Common;
 using PrivacyIconClientGui.DAL;
-using PrivacyIconClientGui.CommonServices;
-using PrivacyIconClientGui.PIAService.NativeInterface;
-using PrivacyIconClientGui.PIAService.Event;
-using PrivacyIconClientGui.PIAService.KVMCoWork;
-using PrivacyIconClientGui.PIAService.Process;
-using PrivacyIconClientGui.PIAService.Channel;
 
 using static PrivacyIconClientGui.Common.Definitions;
-using PrivacyIconClientGui.PIAService.Send;
 using PrivacyIconClientGui.Properties;
 using System.Media;
 using AMT_SW_GUI;
-using PrivacyIconClientGui.DAL.SettingInfo;
-using PrivacyIconClientGui.CommonServices.SystemEvents;
 
 namespace PrivacyIconClientGui.Forms
 {
@@ -447,9 +438,9 @@ namespace PrivacyIconClientGui.Forms
                         // starts, and not on later refreshes.
                         if (dataInfo._AMTInfo.RemoteAccessConnectionStatus == ERemoteAccessConnectionStatus.REMOTE_ACCESS_CONNECTION_STATUS_CONNECTING)
                         {
-                            if (!this.timer_CIRA.Enabled)
+                            if (!timer_CIRA.Enabled)
                             {
-                                this.timer_CIRA.Start();
+                                timer_CIRA.Start();
                                 this._lastConnectionTrigger = dataInfo._AMTInfo.RemoteAccessTrigger;
                             }
                         }

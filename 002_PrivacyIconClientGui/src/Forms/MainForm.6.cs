@@ -8,16 +8,9 @@ using PrivacyIconClientGui.Properties;
 using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.DAL;
 using Process = System.Diagnostics.Process;
-using PrivacyIconClientGui.GUIStyle;
 using A      = AMT_SW_GUI;
 using System.Timers;
-using AMT_SW_GUI.APIStyle;
-using AMT_SW_GUI.Common_Components.Definitions;
 using System.Security.Principal;
-using AMT_SW_GUI.AMT_Labels;
-using AMT_SW_GUI.AMT_Buttons;
-using AMT_SW_GUI.AMT_Tooltips;
-using AMT_SW_GUI.AMT_Prints;
 using System.Drawing;
 
 namespace PrivacyIconClientGui.Forms
@@ -170,7 +163,7 @@ namespace PrivacyIconClientGui.Forms
                 // otherwise; VPN and outside-enterprise always use CIRA.
                 if (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT)
                 {
-                        if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == EENABLEFLAG.DISABLEFLAG)
+                        if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS)
                         {
                             CIRAConnBtnClicked();
                         }
@@ -415,7 +408,16 @@ namespace PrivacyIconClientGui.Forms
         private bool isGuestUser() 
         {
             WindowsPrincipal  principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
-            IdentityReferenceCollection irc = WindowsIdentity.GetCurrent().Groups;
+            IdentityReferenceCollection irc;
+            try
+            {
+                irc = WindowsIdentity.GetCurrent().Groups;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no group list; the role check below decides.
+                irc = null;
+            }
             if (irc != null)
             {
                 foreach (IdentityReference ir in irc)
@@ -474,14 +476,14 @@ namespace PrivacyIconClientGui.Forms
             // earlier checks to have passed.
             if ((((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_OUTSIDE_ENTERPRISE) 
                     || (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_VPN)) 
-                    && (dataInfo._AMTInfo.IsCIRAPolicyConfigured == EENABLEFLAG.DISABLEFLAG))
+                    && (dataInfo._AMTInfo.IsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyExists.NOT_EXISTS))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) 
-                    && ((dataInfo._AMTInfo.ISCILAConfigured == EENABLEFLAG.DISABLEFLAG) || canCILADisconnect()))
+                    && ((dataInfo._AMTInfo.ISCILAConfigured == ECILASubscriptionExists.NOT_EXISTS) || canCILADisconnect()))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_UNKNOWN) 
                     && (dataInfo.networkInformation.wirelessInfo.Enabled == "1") 
                     && ((dataInfo.networkInformation.wirelessInfo.Control == EWLANControl.HOST) || (InitiateConnectionStarted)))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) 
-                    && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == EENABLEFLAG.DISABLEFLAG)))
+                    && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS)))
             {
                 return true;
             }
@@ -616,7 +618,7 @@ namespace PrivacyIconClientGui.Forms
             }
             if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT)
                  && (dataInfo._AMTInfo.RemoteAccessConnectionStatus == ERemoteAccessConnectionStatus.REMOTE_ACCESS_CONNECTION_STATUS_CONNECTED)
-                 && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == EENABLEFLAG.DISABLEFLAG))
+                 && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS))
             {
                 return true;
             }
@@ -628,7 +630,7 @@ namespace PrivacyIconClientGui.Forms
             Log.Verbose(string.Format("UpdateFCFH_UI_InitConnection {0} {1}", dataInfo._AMTInfo.AMTConnectionType, dataInfo._AMTInfo.RemoteAccessConnectionStatus));
             // For a direct connection with a local MPS CIRA policy, the button is disabled and the
             // status shown as connected during initiate-connection.
-            if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != EENABLEFLAG.DISABLEFLAG))
+            if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS))
             {
                 _isBtnFCFHEnabled = false;
                 lblFCFHConnectionStatusValue.Text = guiStrings._AMTTab.lblFCFHConnected;

@@ -50,7 +50,7 @@ namespace PrivacyIconClientGui.Forms
 							{
 								// Disconnect is offered only for a user-started link. A link
 								// started any other way shows request support.
-								if (dataInfo._AMTInfo.RemoteAccessTrigger == ETrigger.TRIGGER_REMOTE_ACCESS_USER_INITIATED)
+								if (dataInfo._AMTInfo.RemoteAccessTrigger == EAMTConnectionTrigger.REMOTE_ACCESS_CONNECTION_TRIGGER_USER_INITIATED)
 								{
 									btnFCFHRequest.Text = guiStrings._AMTTab.btnFCFHDisconnect;
 								}
@@ -74,7 +74,7 @@ namespace PrivacyIconClientGui.Forms
 							_picFCFHConnectionValue = EConnectionStatus.NOT_CONNECTED;
 							// Cancel applies only to a user-started attempt. Otherwise the button
 							// falls back to request support.
-							if (dataInfo._AMTInfo.RemoteAccessTrigger != ETrigger.TRIGGER_REMOTE_ACCESS_USER_INITIATED)
+							if (dataInfo._AMTInfo.RemoteAccessTrigger != EAMTConnectionTrigger.REMOTE_ACCESS_CONNECTION_TRIGGER_USER_INITIATED)
 							{
 								btnFCFHRequest.Text = guiStrings._AMTTab.btnFCFHRequestSupport;
 							}

@@ -12,7 +12,6 @@ using PrivacyIconClientGui.Common;
 using static PrivacyIconClientGui.Common.Definitions;
 using PrivacyIconClientGui.DAL;
 using PrivacyIconClientGui.Properties;
-using PrivacyIconClientGui.Settings;
 using PrivacyIconClientGui.Forms;
 
 namespace PrivacyIconClientGui.Forms
@@ -233,11 +232,11 @@ namespace PrivacyIconClientGui.Forms
                         // until the firmware reports connected or disconnected.
                         return; // wait more for AMT FW answer until time out (3-5min)
                     case ERemoteAccessConnectionStatus.REMOTE_ACCESS_CONNECTION_STATUS_CONNECTED:
-                        this.timer_CIRA.Stop();
+                        timer_CIRA.Stop();
                         Log.Verbose("CIRA is connected, timer_CIRA_.Stop()");
                         break;
                     case ERemoteAccessConnectionStatus.REMOTE_ACCESS_CONNECTION_STATUS_DISCONNECTED:
-                        this.timer_CIRA.Stop();
+                        timer_CIRA.Stop();
                         Log.Verbose("CIRA connection attempt has failed, timer_CIRA_.Stop()");
                         // showMessageBox_ keeps a second error box from opening while one is
                         // already shown, since the timer keeps firing during the modal dialog.
@@ -531,7 +530,7 @@ namespace PrivacyIconClientGui.Forms
                     // A direct connection starts polling only when the local MPS CIRA policy is
                     // active. Otherwise result stays true and initConnectionCompleted goes on to
                     // the CILA path.
-                    if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == EActive.ACTIVE)
+                    if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS)
                     {
                         timer_CIRA.Start();
                         _lastConnectionTrigger = EAMTConnectionTrigger.REMOTE_ACCESS_CONNECTION_TRIGGER_USER_INITIATED;
@@ -554,7 +553,7 @@ namespace PrivacyIconClientGui.Forms
             // Without a configured CILA subscriber, the connection that was just opened is closed
             // again and the user gets an error. The UI state is switched to disconnecting only if
             // the close worker actually started.
-            if (dataInfo._AMTInfo.ISCILAConfigured != EActive.ACTIVE)
+            if (dataInfo._AMTInfo.ISCILAConfigured != ECILASubscriptionExists.EXISTS)
             {
                 if (this.ExecuteActionInBackgroundWorker(BackgroundWorkerActions.CLOSECIRA))
                 {
@@ -569,7 +568,7 @@ namespace PrivacyIconClientGui.Forms
             else
             {
                 // Success path: this starts the CILA click timer and re-enables the button.
-                this.timer_CILAConnectionClicked.Start();
+                timer_CILAConnectionClicked.Start();
                 _isBtnFCFHEnabled = true;
                 _isCILAMessageSent = true;
                 UpdateFCFH_UI_Wrapper();
@@ -644,7 +643,7 @@ namespace PrivacyIconClientGui.Forms
             }
             // Mirrors the direct, no-MPS-policy branch of FCFHConnectionInitiatedSuccess. That
             // case falls back to the CILA handling.
-            if (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT && dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != EActive.ACTIVE)
+            if (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT && dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS)
             {
                 openCILACompletedHelper();
             }

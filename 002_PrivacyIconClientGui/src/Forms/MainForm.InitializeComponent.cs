@@ -7,7 +7,6 @@ using System.Threading;
 using System.Security.Permissions;
 using AMT_COM_InterfaceLib;
 using System.Drawing;
-using DesktopBridge.Helpers;
 
 namespace PrivacyIconClientGui.Forms
 {
