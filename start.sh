@@ -1,12 +1,14 @@
 #!/usr/bin/env bash
 # Builds the program if needed and starts it under Mono, with the stand-in management service's
-# event process running, on a virtual display when there is none. Arguments go to the program
+# processes running, on a virtual display when there is none. Arguments go to the program
 # (for example -startup).
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build PrivacyIconClientGui.slnx -c Release -nologo -v quiet >/dev/null
 bin=002_PrivacyIconClientGui/bin/Release/net48
-pgrep -x UNS >/dev/null || ("$bin/UNS" >/dev/null 2>&1 &)
+for service in LMS UNS; do
+  pgrep -x "$service" >/dev/null || ("$bin/$service" >/dev/null 2>&1 &)
+done
 export MONO_IOMAP=all
 if [ -z "${DISPLAY:-}" ]; then
   exec xvfb-run -a mono "$bin/PrivacyIconClientGui.exe" "$@"

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using PrivacyIconClientGui.BL;
@@ -9,6 +8,7 @@ using PrivacyIconClientGui.COMCommands;
 using PrivacyIconClientGui.Common;
 using PrivacyIconClientGui.DAL;
 using PrivacyIconClientGui.Forms;
+using PrivacyIconClientGui.Properties;
 
 namespace PrivacyIconClientGui
 {
@@ -91,7 +91,7 @@ namespace PrivacyIconClientGui
         /// </summary>
         internal static void RunAsAdmin(string verb, DataInfo dataInfo, string arg)
         {
-            string exe = Assembly.GetEntryAssembly()?.Location ?? typeof(Program).Assembly.Location;
+            string exe = typeof(Program).Assembly.Location;
             string arguments = verb + " \"" + arg + "\"";
             ProcessStartInfo start;
             if (Type.GetType("Mono.Runtime") != null)
@@ -121,11 +121,12 @@ namespace PrivacyIconClientGui
                 {
                     case "GetPsrString":
                         pthi.GetPlatformServiceRecord(out string record);
-                        string folder = Path.Combine(Path.GetTempPath(), "IMSS");
-                        Directory.CreateDirectory(folder);
-                        string file = Path.Combine(folder, "PlatformServiceRecord.txt");
-                        File.WriteAllText(file, record);
-                        return UriHandlerUtils.OpenDefaultHanlder(file) > UriHandlerUtils.SHELL_EXECUTE_ERROR_CODE_LIMIT;
+                        using (var view = new MessageForm(record, Resources.PSR_GROUP_NAME, MessageForm.MessageType.INFO, MessageBoxButtons.OK,
+                            false, Resources.YES, Resources.NO, Resources.CANCEL, Resources.CloseButton))
+                        {
+                            view.ShowDialog();
+                        }
+                        return true;
                     case "SavePsrRaw":
                         pthi.GetPlatformServiceRecordRaw(out byte[] raw);
                         File.WriteAllBytes(arg, raw);

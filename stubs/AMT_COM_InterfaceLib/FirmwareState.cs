@@ -114,6 +114,17 @@ namespace AMT_COM_InterfaceLib
             }
         }
 
+        /// <summary>Queues an alert that the service raises for a change it made.</summary>
+        public static void QueueAlert(uint id, string message)
+        {
+            lock (Sync)
+            {
+                var lines = ReadLines();
+                lines.Add(AlertKey + "=0|" + id + "|" + message + "|||" + DateTime.Now.ToString(CultureInfo.InvariantCulture));
+                WriteLines(lines);
+            }
+        }
+
         /// <summary>Removes the queued alerts from the file and returns their fields.</summary>
         public static List<string[]> TakeAlerts()
         {

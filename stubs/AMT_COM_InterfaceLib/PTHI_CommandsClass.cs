@@ -202,7 +202,8 @@ namespace AMT_COM_InterfaceLib
         }
 
         /// <summary>Answers the next code of remoteAccess.initiateStatus (a comma list, used up
-        /// one code a call; 0 when empty). On 0 the connection starts.</summary>
+        /// one code a call; 0 when empty). On 0 the connection starts; a connection type that
+        /// was unknown becomes the one the engine finds, remoteAccess.connectType.</summary>
         public virtual void InitiateUserConnection(out short pStatus)
         {
             FirmwareState.Enter(nameof(InitiateUserConnection));
@@ -214,7 +215,12 @@ namespace AMT_COM_InterfaceLib
                 codes.RemoveAt(0);
             }
             FirmwareState.Set("remoteAccess.initiateStatus", string.Join(",", codes.ToArray()));
-            if (pStatus == 0) FirmwareState.Set("remoteAccess.status", 1, "remoteAccess.trigger", 0);
+            if (pStatus == 0)
+            {
+                FirmwareState.Set("remoteAccess.status", 1, "remoteAccess.trigger", 0);
+                if (FirmwareState.GetShort("remoteAccess.type", 3) == 3)
+                    FirmwareState.Set("remoteAccess.type", FirmwareState.GetShort("remoteAccess.connectType", 2));
+            }
         }
 
         public virtual void IsRebootAfterProvisioningNeeded(out bool pNeeded)
@@ -265,10 +271,18 @@ namespace AMT_COM_InterfaceLib
             FirmwareState.Set("kvm.connected", false);
         }
 
+        /// <summary>Ends the redirection sessions and tells the clients of each one that ended
+        /// (alerts 4 console, 6 storage, 13 remote control).</summary>
         public virtual void TerminateRemedySessions()
         {
             FirmwareState.Enter(nameof(TerminateRemedySessions));
-            FirmwareState.Set("redirection.sol", 0, "redirection.ider", 0, "kvm.connected", false);
+            bool sol = FirmwareState.GetShort("redirection.sol") != 0;
+            bool ider = FirmwareState.GetShort("redirection.ider") != 0;
+            bool kvm = FirmwareState.GetBool("kvm.connected");
+            FirmwareState.Set("redirection.sol", 0, "redirection.ider", 0, "kvm.connected", false, "userConsent.state", 0);
+            if (sol) FirmwareState.QueueAlert(4, "SOL session ended");
+            if (ider) FirmwareState.QueueAlert(6, "IDER session ended");
+            if (kvm) FirmwareState.QueueAlert(13, "KVM session ended");
         }
 
         public virtual void UpdateScreenSettings(EXTENDED_DISPLAY_PARAMETERS_ eExtendedDisplayParameters)

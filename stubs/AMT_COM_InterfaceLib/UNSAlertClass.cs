@@ -64,7 +64,19 @@ namespace AMT_COM_InterfaceLib
             {
                 foreach (var instance in Subscribed) handlers.Add(instance.alert);
             }
-            foreach (var handler in handlers) handler?.Invoke(category, id, message, messageArg, messageID, dateTime);
+            foreach (var handler in handlers)
+            {
+                // A client whose handler fails does not stop the service or the other clients;
+                // over COM the failure comes back to the server as an error code.
+                try
+                {
+                    handler?.Invoke(category, id, message, messageArg, messageID, dateTime);
+                }
+                catch (Exception e)
+                {
+                    System.Diagnostics.Trace.WriteLine("Alert " + id + " handler failed: " + e.Message);
+                }
+            }
         }
 
         public virtual void GetIMSSEventHistory(out string bstrEventHistory)

@@ -21,7 +21,9 @@ static __thread uint32_t last_error;
 
 uint32_t GetLastError(void) { return last_error; }
 
-/* Hot keys: a table of the registered ids and key combinations, per process. */
+/* Hot keys: a table of the registered ids and key combinations. A combination can be taken
+ * once per window; a window that is gone leaves its entries, so they are not held against the
+ * other windows. */
 #define MAX_HOTKEYS 64
 static struct { void *hwnd; int id; uint32_t modifiers; uint32_t vk; int used; } hotkeys[MAX_HOTKEYS];
 
@@ -30,7 +32,7 @@ int RegisterHotKey(void *hwnd, int id, uint32_t modifiers, uint32_t vk)
     int i, free_slot = -1;
     for (i = 0; i < MAX_HOTKEYS; i++) {
         if (!hotkeys[i].used) { if (free_slot < 0) free_slot = i; continue; }
-        if ((hotkeys[i].modifiers == modifiers && hotkeys[i].vk == vk) || (hotkeys[i].hwnd == hwnd && hotkeys[i].id == id)) {
+        if (hotkeys[i].hwnd == hwnd && ((hotkeys[i].modifiers == modifiers && hotkeys[i].vk == vk) || hotkeys[i].id == id)) {
             last_error = ERROR_HOTKEY_ALREADY_REGISTERED;
             return 0;
         }

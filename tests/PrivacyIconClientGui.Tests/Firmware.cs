@@ -27,5 +27,13 @@ namespace PrivacyIconClientGui.Tests
             SinceLastState.Restart();
             return path;
         }
+
+        /// <summary>A value of the state file that the tests' firmware runs on now.</summary>
+        public static string Value(string key)
+        {
+            foreach (var line in File.ReadAllLines(Environment.GetEnvironmentVariable(FirmwareState.PathVariable)))
+                if (line.StartsWith(key + "=")) return line.Substring(key.Length + 1);
+            return null;
+        }
     }
 }

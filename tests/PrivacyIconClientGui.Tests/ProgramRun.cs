@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PrivacyIconClientGui.Tests
@@ -25,14 +26,22 @@ namespace PrivacyIconClientGui.Tests
             var domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
             var inside = (ProgramRun)domain.CreateInstanceAndUnwrap(typeof(ProgramRun).Assembly.FullName, typeof(ProgramRun).FullName);
             inside.RunMain(args);
+            // The provider answers from its cache for 3 s; a user looks at the window first.
+            Thread.Sleep(3200);
             return new ProgramRun { domain = domain, inside = inside };
         }
 
-        /// <summary>The stand-in's event process, which the program waits for at its start.</summary>
+        /// <summary>The stand-in service's processes, which the program looks for.</summary>
         public static void EnsureServiceProcess()
         {
-            if (Process.GetProcessesByName("UNS").Length == 0)
-                Process.Start(new ProcessStartInfo(Path.Combine(BinDir, "UNS")) { UseShellExecute = false });
+            foreach (var name in new[] { "LMS", "UNS" })
+            {
+                if (Process.GetProcessesByName(name).Length == 0)
+                    Process.Start(new ProcessStartInfo(Path.Combine(BinDir, name))
+                    {
+                        UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true
+                    });
+            }
         }
 
         public void RunMain(string[] args)
@@ -53,7 +62,120 @@ namespace PrivacyIconClientGui.Tests
 
         /// <summary>The text of one of the main window's controls, read on the window's thread.</summary>
         public string Text(string control) => inside != null ? inside.Text(control) :
-            (string)form.Invoke(new Func<string>(() => ((Control)form.GetType().GetField(control, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(form)).Text));
+            (string)form.Invoke(new Func<string>(() => ((Control)Field(form, control)).Text));
+
+        /// <summary>Calls a handler of the main window, as a click does, without waiting for it.</summary>
+        public void Click(string handler)
+        {
+            if (inside != null) { inside.Click(handler); return; }
+            MethodInfo method = form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
+            object[] args = method.GetParameters().Length == 0 ? new object[0] : new object[] { null, EventArgs.Empty };
+            form.BeginInvoke(new Action(() => method.Invoke(form, args)));
+        }
+
+        /// <summary>Sends the window a pressed hot key with the given id.</summary>
+        public void PressHotKey(int id)
+        {
+            if (inside != null) { inside.PressHotKey(id); return; }
+            MethodInfo wndProc = typeof(Form).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            form.BeginInvoke(new Action(() =>
+            {
+                var message = Message.Create(form.Handle, 0x0312, (IntPtr)id, IntPtr.Zero);
+                wndProc.Invoke(form, new object[] { message });
+            }));
+        }
+
+        /// <summary>Clicks an item of the tray icon's menu.</summary>
+        public void ClickTrayItem(string text)
+        {
+            if (inside != null) { inside.ClickTrayItem(text); return; }
+            form.BeginInvoke(new Action(() =>
+            {
+                foreach (ToolStripItem item in ((ContextMenuStrip)Field(form, "contextMenuStrip")).Items)
+                    if (item.Text == text) { item.PerformClick(); return; }
+                throw new InvalidOperationException("no tray item " + text);
+            }));
+        }
+
+        public void Select(string comboBox, int index)
+        {
+            if (inside != null) { inside.Select(comboBox, index); return; }
+            form.Invoke(new Action(() => ((ComboBox)Field(form, comboBox)).SelectedIndex = index));
+        }
+
+        /// <summary>The texts of the open windows of a type (dialogs, message boxes), or null.</summary>
+        public string[] OpenWindow(string typeName)
+        {
+            if (inside != null) return inside.OpenWindow(typeName);
+            return (string[])form.Invoke(new Func<string[]>(() =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == typeName && open.Visible)
+                        return Texts(open).ToArray();
+                }
+                return null;
+            }));
+        }
+
+        /// <summary>Calls a method of an open window of a type, on the window's thread.</summary>
+        public object CallOnWindow(string typeName, string method, params object[] args)
+        {
+            if (inside != null) return inside.CallOnWindow(typeName, method, args);
+            return form.Invoke(new Func<object>(() =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == typeName && open.Visible)
+                        return open.GetType().GetMethod(method).Invoke(open, args);
+                }
+                return null;
+            }));
+        }
+
+        /// <summary>Clicks a named button of an open window of a type.</summary>
+        public void ClickOnWindow(string typeName, string button)
+        {
+            if (inside != null) { inside.ClickOnWindow(typeName, button); return; }
+            form.BeginInvoke(new Action(() =>
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open.GetType().Name == typeName && open.Visible) { ((Button)open.Controls.Find(button, true)[0]).PerformClick(); return; }
+            }));
+        }
+
+        public void CloseWindow(string typeName)
+        {
+            if (inside != null) { inside.CloseWindow(typeName); return; }
+            form.Invoke(new Action(() =>
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open.GetType().Name == typeName && open.Visible) { open.Close(); return; }
+            }));
+        }
+
+        public bool Enabled(string control) => inside != null ? inside.Enabled(control) :
+            (bool)form.Invoke(new Func<bool>(() => ((Control)Field(form, control)).Enabled));
+
+        static object Field(object owner, string name) =>
+            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
+
+        static System.Collections.Generic.List<string> Texts(Control control)
+        {
+            var texts = new System.Collections.Generic.List<string> { control.Text };
+            foreach (Control child in control.Controls) texts.AddRange(Texts(child));
+            return texts;
+        }
+
+        public static void WaitFor(Func<bool> condition, string what, int seconds = 30)
+        {
+            var deadline = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.Now > deadline) throw new TimeoutException("waited in vain for " + what);
+                Thread.Sleep(200);
+            }
+        }
 
         public void Exit()
         {

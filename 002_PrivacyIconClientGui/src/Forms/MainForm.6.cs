@@ -159,11 +159,11 @@ namespace PrivacyIconClientGui.Forms
             toolTipIMSS.Hide(btnFCFHRequest);
             try
             {
-                // Direct connections use CIRA when the local MPS CIRA policy is disabled and CILA
+                // Direct connections use CIRA when a local MPS CIRA policy exists and CILA
                 // otherwise; VPN and outside-enterprise always use CIRA.
                 if (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT)
                 {
-                        if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS)
+                        if (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS)
                         {
                             CIRAConnBtnClicked();
                         }
@@ -476,14 +476,14 @@ namespace PrivacyIconClientGui.Forms
             // earlier checks to have passed.
             if ((((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_OUTSIDE_ENTERPRISE) 
                     || (dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_VPN)) 
-                    && (dataInfo._AMTInfo.IsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyExists.NOT_EXISTS))
+                    && (dataInfo._AMTInfo.IsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyExists.EXISTS))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) 
-                    && ((dataInfo._AMTInfo.ISCILAConfigured == ECILASubscriptionExists.NOT_EXISTS) || canCILADisconnect()))
+                    && ((dataInfo._AMTInfo.ISCILAConfigured == ECILASubscriptionExists.EXISTS) || canCILADisconnect()))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_UNKNOWN) 
                     && (dataInfo.networkInformation.wirelessInfo.Enabled == "1") 
                     && ((dataInfo.networkInformation.wirelessInfo.Control == EWLANControl.HOST) || (InitiateConnectionStarted)))
                 || ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) 
-                    && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS)))
+                    && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS)))
             {
                 return true;
             }
@@ -618,7 +618,7 @@ namespace PrivacyIconClientGui.Forms
             }
             if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT)
                  && (dataInfo._AMTInfo.RemoteAccessConnectionStatus == ERemoteAccessConnectionStatus.REMOTE_ACCESS_CONNECTION_STATUS_CONNECTED)
-                 && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS))
+                 && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured == ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS))
             {
                 return true;
             }
@@ -628,9 +628,9 @@ namespace PrivacyIconClientGui.Forms
         private void UpdateFCFH_UI_InitConnection()
         {
             Log.Verbose(string.Format("UpdateFCFH_UI_InitConnection {0} {1}", dataInfo._AMTInfo.AMTConnectionType, dataInfo._AMTInfo.RemoteAccessConnectionStatus));
-            // For a direct connection with a local MPS CIRA policy, the button is disabled and the
-            // status shown as connected during initiate-connection.
-            if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ECIRAUserInitiatedPolicyLocalMpsExists.NOT_EXISTS))
+            // For a direct connection without a local MPS CIRA policy (a CILA request), the button
+            // is disabled and the status shown as connected during initiate-connection.
+            if ((dataInfo._AMTInfo.AMTConnectionType == EAMTConnectionType.AMT_NETWORK_CONNECTION_DIRECT) && (dataInfo._AMTInfo.IsLocalMpsCIRAPolicyConfigured != ECIRAUserInitiatedPolicyLocalMpsExists.EXISTS))
             {
                 _isBtnFCFHEnabled = false;
                 lblFCFHConnectionStatusValue.Text = guiStrings._AMTTab.lblFCFHConnected;
