@@ -180,6 +180,8 @@ namespace PrivacyIconClientGui.Tests
         public void Exit()
         {
             if (inside != null) { inside.Exit(); return; }
+            // A progress window ends its own work first.
+            WaitFor(() => OpenWindow("ProgressWindow") == null, "the progress window to close");
             form.Invoke(new Action(Application.Exit));
             main.Join(20000);
         }
