@@ -47,7 +47,7 @@ namespace PrivacyIconClientGui.Tests
         public void RunMain(string[] args)
         {
             Type program = typeof(Forms.MainForm).Assembly.GetType("PrivacyIconClientGui.Program");
-            main = new Thread(() => program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args }));
+            main = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(program.Assembly.Location, args));
             main.SetApartmentState(ApartmentState.STA);
             main.IsBackground = true;
             main.Start();
@@ -154,6 +154,24 @@ namespace PrivacyIconClientGui.Tests
             }));
         }
 
+        /// <summary>The rows of the event history, their cells joined by "|".</summary>
+        public string[] HistoryRows()
+        {
+            if (inside != null) return inside.HistoryRows();
+            return (string[])form.Invoke(new Func<string[]>(() =>
+                ((DataGridView)Field(form, "DGHistoryEvent")).Rows.Cast<DataGridViewRow>()
+                    .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)))).ToArray()));
+        }
+
+        public void Check(string checkBox, bool value)
+        {
+            if (inside != null) { inside.Check(checkBox, value); return; }
+            form.Invoke(new Action(() => ((CheckBox)Field(form, checkBox)).Checked = value));
+        }
+
+        public bool Checked(string checkBox) => inside != null ? inside.Checked(checkBox) :
+            (bool)form.Invoke(new Func<bool>(() => ((CheckBox)Field(form, checkBox)).Checked));
+
         public bool Enabled(string control) => inside != null ? inside.Enabled(control) :
             (bool)form.Invoke(new Func<bool>(() => ((Control)Field(form, control)).Enabled));
 
@@ -184,6 +202,9 @@ namespace PrivacyIconClientGui.Tests
             WaitFor(() => OpenWindow("ProgressWindow") == null, "the progress window to close");
             form.Invoke(new Action(Application.Exit));
             main.Join(20000);
+            // The registry writes its changes 3 s after the last one; they land before the
+            // domain goes.
+            Thread.Sleep(3500);
         }
 
         public void Dispose()
