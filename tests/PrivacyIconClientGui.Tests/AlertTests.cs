@@ -79,5 +79,25 @@ namespace PrivacyIconClientGui.Tests
                 ProgramRun.WaitFor(() => !program.Enabled("btnApply"), "the settings to be saved");
             }
         }
+
+        [Fact]
+        public void ClosingHidesToTheTrayOpenShowsAndExitEndsTheProgram()
+        {
+            Firmware.Write(Managed);
+            using (var program = ProgramRun.Start())
+            {
+                program.Click("m_btnMinimize_Click");
+                ProgramRun.WaitFor(() => !program.Shown, "the window to hide");
+                Assert.True(program.Running);
+
+                program.ClickTrayItem("Open");
+                ProgramRun.WaitFor(() => program.Shown, "the window to show");
+
+                program.ClickTrayItem("Exit");
+                ProgramRun.WaitFor(() => program.OpenWindow("MessageForm") != null, "the question before exit");
+                program.ClickOnWindow("MessageForm", "Yes");
+                ProgramRun.WaitFor(() => !program.Running, "the program to end");
+            }
+        }
     }
 }

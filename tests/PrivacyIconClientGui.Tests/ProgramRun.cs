@@ -172,6 +172,11 @@ namespace PrivacyIconClientGui.Tests
         public bool Checked(string checkBox) => inside != null ? inside.Checked(checkBox) :
             (bool)form.Invoke(new Func<bool>(() => ((CheckBox)Field(form, checkBox)).Checked));
 
+        /// <summary>Whether the main window shows, and whether the program still runs.</summary>
+        public bool Shown => inside != null ? inside.Shown : (bool)form.Invoke(new Func<bool>(() => form.Visible));
+
+        public bool Running => inside != null ? inside.Running : main.IsAlive;
+
         public bool Enabled(string control) => inside != null ? inside.Enabled(control) :
             (bool)form.Invoke(new Func<bool>(() => ((Control)Field(form, control)).Enabled));
 
@@ -198,6 +203,7 @@ namespace PrivacyIconClientGui.Tests
         public void Exit()
         {
             if (inside != null) { inside.Exit(); return; }
+            if (!main.IsAlive) return;
             // A progress window ends its own work first.
             WaitFor(() => OpenWindow("ProgressWindow") == null, "the progress window to close");
             form.Invoke(new Action(Application.Exit));

@@ -63,7 +63,7 @@ namespace PrivacyIconClientGui.Forms
         {
             foreach (var b in buttons)
             {
-                var button = new Button { Text = b.Item1, DialogResult = b.Item2, AutoSize = true, MinimumSize = new Size(80, 0) };
+                var button = new Button { Name = b.Item2.ToString(), Text = b.Item1, DialogResult = b.Item2, AutoSize = true, MinimumSize = new Size(80, 0) };
                 row.Controls.Add(button);
                 if (b.Item2 == DialogResult.Cancel || b.Item2 == DialogResult.No || buttons.Length == 1)
                 {
