@@ -24,10 +24,13 @@ namespace AMT_COM_InterfaceLib
             pExists = FirmwareState.GetShort("remoteAccess.cilaSubscription");
         }
 
+        /// <summary>Closes a connection that is being set up or open; with none, the state stays
+        /// disconnected.</summary>
         public virtual void CloseUserInitiatedConnection()
         {
             FirmwareState.Enter(nameof(CloseUserInitiatedConnection));
-            FirmwareState.Set("remoteAccess.status", 3);
+            var status = FirmwareState.GetShort("remoteAccess.status");
+            if (status == 1 || status == 2) FirmwareState.Set("remoteAccess.status", 3);
         }
 
         public virtual void GetAMTVersion(out string AMTVersion)
@@ -83,15 +86,24 @@ namespace AMT_COM_InterfaceLib
         }
 
         /// <summary>A connection that was being set up or closed is reported once in that state,
-        /// then as done, as the firmware moves on.</summary>
+        /// then as done, as the firmware moves on; the clients are told (alerts 21 connected,
+        /// 22 disconnected).</summary>
         public virtual void GetNetworkConnectionStatus(out short pStatus, out short pConnectionType, out short pConnectionTrigger)
         {
             FirmwareState.Enter(nameof(GetNetworkConnectionStatus));
             pStatus = FirmwareState.GetShort("remoteAccess.status");
             pConnectionType = FirmwareState.GetShort("remoteAccess.type", 3);
             pConnectionTrigger = FirmwareState.GetShort("remoteAccess.trigger");
-            if (pStatus == 1) FirmwareState.Set("remoteAccess.status", 2);
-            if (pStatus == 3) FirmwareState.Set("remoteAccess.status", 0);
+            if (pStatus == 1)
+            {
+                FirmwareState.Set("remoteAccess.status", 2);
+                FirmwareState.QueueAlert(21, "Remote connection established");
+            }
+            if (pStatus == 3)
+            {
+                FirmwareState.Set("remoteAccess.status", 0);
+                FirmwareState.QueueAlert(22, "Remote connection closed");
+            }
         }
 
         public virtual void GetNetworkSettings(short ConnectionType, out short pDhcpEnabled, out string bstrIpAddress, out string bstrMacAddress, out short pLinkStatus, out short pWirelessControl, out short pWirelessConfEnabled)

@@ -23,8 +23,8 @@ namespace PrivacyIconClientGui.Tests
                 Assert.Equal("2", Firmware.Value("remoteAccess.status"));
 
                 program.Click("btnRemoteAccessRequest_Click");
-                ProgramRun.WaitFor(() => Firmware.Value("remoteAccess.status") == "0", "the closed connection");
-                Assert.Contains(program.Text("lblFCFHConnectionStatusValue"), new[] { "Disconnecting", "Disconnected" });
+                ProgramRun.WaitFor(() => program.Text("lblFCFHConnectionStatusValue") == "Disconnected", "the disconnected status", 10);
+                Assert.Equal("0", Firmware.Value("remoteAccess.status"));
             }
         }
 
@@ -44,7 +44,7 @@ namespace PrivacyIconClientGui.Tests
         [Fact]
         public void RefusedConnectionEndsInTheErrorMessage()
         {
-            Firmware.Write(Managed, "feature.AMT=2", "remoteAccess.type=3", "remoteAccess.initiateStatus=2057", "remoteAccess.userInitiatedEnabled=1", "remoteAccess.policyRule=1");
+            Firmware.Write(Managed, "feature.AMT=2", "remoteAccess.type=2", "remoteAccess.status=0", "remoteAccess.initiateStatus=2057", "remoteAccess.userInitiatedEnabled=1", "remoteAccess.policyRule=1");
             using (var program = ProgramRun.Start())
             {
                 program.Click("btnRemoteAccessRequest_Click");
@@ -52,6 +52,8 @@ namespace PrivacyIconClientGui.Tests
                 Assert.Contains("A connection to your IT department cannot be made now.", program.OpenWindow("MessageForm"));
                 program.CloseWindow("MessageForm");
                 Assert.Equal("0", Firmware.Value("remoteAccess.status"));
+                ProgramRun.WaitFor(() => program.Enabled("btnFCFHRequest"), "the request button", 5);
+                Assert.Equal("Disconnected", program.Text("lblFCFHConnectionStatusValue"));
             }
         }
 
