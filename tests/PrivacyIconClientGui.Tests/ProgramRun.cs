@@ -163,6 +163,14 @@ namespace PrivacyIconClientGui.Tests
                     .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)))).ToArray()));
         }
 
+        /// <summary>The alert ids of the events the history keeps.</summary>
+        public int[] HistoryEventIds()
+        {
+            if (inside != null) return inside.HistoryEventIds();
+            return (int[])form.Invoke(new Func<int[]>(() =>
+                ((Common.DataInfo)Field(form, "dataInfo")).AllEvents.Values.Select(e => (int)e.EventType).ToArray()));
+        }
+
         public void Check(string checkBox, bool value)
         {
             if (inside != null) { inside.Check(checkBox, value); return; }

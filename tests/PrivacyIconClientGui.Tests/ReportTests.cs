@@ -60,9 +60,11 @@ namespace PrivacyIconClientGui.Tests
                 ProgramRun.WaitFor(() => program.OpenWindow("AMTNetworkInformation").Contains("192.0.2.41"), "the wired address");
                 Assert.Contains("00-1B-21-00-00-41", program.OpenWindow("AMTNetworkInformation"));
 
+                int networkEvents = program.HistoryEventIds().Count(id => id == 23);
                 System.Threading.Thread.Sleep(3200); // the provider's answers from opening the window are stale
                 File.WriteAllText(state, File.ReadAllText(state).Replace("wired.ip=192.0.2.41", "wired.ip=192.0.2.42") + "alert=0|23|network changed|||\n");
                 ProgramRun.WaitFor(() => program.OpenWindow("AMTNetworkInformation").Contains("192.0.2.42"), "the new wired address");
+                Assert.Equal(networkEvents, program.HistoryEventIds().Count(id => id == 23));
                 program.CloseWindow("AMTNetworkInformation");
             }
         }

@@ -611,7 +611,9 @@ namespace PrivacyIconClientGui.DAL
 
         /// <summary>
         /// An event the user is not told of now, because notifications are off, stays marked as
-        /// new from the service so that its notification can follow later.
+        /// new from the service so that its notification can follow later. An event that the
+        /// program gives no text (SetEventDataLocalizedStr leaves its description unset) is not
+        /// kept.
         /// </summary>
         private static void AddToEventHistory(LMSAlertArgs alert)
         {
@@ -620,6 +622,13 @@ namespace PrivacyIconClientGui.DAL
                 return;
             }
             EventData e = new EventData((EEventType)alert.AlertId, alert.dateTime, !_dataInfo.generalInformation.ShowUserNotification);
+            EventDataLocalized text = new EventDataLocalized(e);
+            GUIStrings strings = new GUIStrings();
+            DataInfoDataAccessLayer.SetEventDataLocalizedStr(ref text, ref _dataInfo, ref strings);
+            if (text.EventDescription == null)
+            {
+                return;
+            }
             _dataInfo.AllEvents[e.Key] = e;
             _dataInfo.AllEvents.writeExistListToUserRegistry();
         }
