@@ -57,6 +57,23 @@ namespace PrivacyIconClientGui.Tests
         }
 
         [Fact]
+        public void KeptAnswerIsAskedForAgainAfterThreeSecondsWhileItIsPolled()
+        {
+            var path = Firmware.Write("provisioning.state=0");
+            var pthi = new SequentialComLmsProvider().Get_PTHI_CommandsClass();
+            pthi.GetProvisioningState(out short state);
+            File.WriteAllText(path, "provisioning.state=2\n");
+            var timer = Stopwatch.StartNew();
+            while (state != 2 && timer.ElapsedMilliseconds < 5000)
+            {
+                System.Threading.Thread.Sleep(500);
+                pthi.GetProvisioningState(out state);
+            }
+
+            Assert.Equal(2, state);
+        }
+
+        [Fact]
         public void VersionWithoutMinorPartGivesGenerationZero()
         {
             var info = new CommonServicesInfo(new SequentialComLmsProvider()) { FWVersion = "16" };

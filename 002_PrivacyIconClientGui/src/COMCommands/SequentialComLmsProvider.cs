@@ -301,6 +301,7 @@ namespace PrivacyIconClientGui.COMCommands
                 // GetResult is never null, so a null here always means the call must be made.
                 Object result = null;
                 Exception exception = null;
+                bool fetched = false;
                 lock (_lock)
                 {
                     if (CacheEnabledFor(currentCall.Action.ApiId))
@@ -331,6 +332,7 @@ namespace PrivacyIconClientGui.COMCommands
                             // the cache.
                             currentCall.Action.Run();
                             result = currentCall.Action.GetResult();
+                            fetched = true;
                         }
                         catch (Exception e)
                         {
@@ -377,7 +379,7 @@ namespace PrivacyIconClientGui.COMCommands
                     // caller sees its id missing on its next poll under the lock.
                     _actions = newActions;
 
-                    if (exception == null && CacheEnabledFor(currentCall.Action.ApiId))
+                    if (exception == null && fetched && CacheEnabledFor(currentCall.Action.ApiId))
                     {
                         Log.Info($"SET RESULT to {result}");
                         // The timestamp is taken after the call finished, so the 3-second window
