@@ -64,12 +64,21 @@ namespace PrivacyIconClientGui.Forms
 			this.guiStrings = _guiStrings;
 
 			//populate connection types list
-			lstBoxConnectionTypes.Items.Add(Resources.COMMON_SERVICES_WIRED_CONNECTION);
-			lstBoxConnectionTypes.Items.Add(Resources.COMMON_SERVICES_WIRELESS_CNNECTION);
+			if (this.dataInfo.networkInformation.ShowWiredInfo)
+			{
+				lstBoxConnectionTypes.Items.Add(Resources.COMMON_SERVICES_WIRED_CONNECTION);
+			}
+			if (this.dataInfo.networkInformation.ShowWirelessInfo)
+			{
+				lstBoxConnectionTypes.Items.Add(Resources.COMMON_SERVICES_WIRELESS_CNNECTION);
+			}
 			lstBoxConnectionTypes.AutoSize = true;
 			// Setting the index raises SelectedIndexChanged before guiStrings is loaded into the
 			// labels. RefreshData runs the handler again on Load.
-			lstBoxConnectionTypes.SelectedIndex = 0;
+			if (lstBoxConnectionTypes.Items.Count > 0)
+			{
+				lstBoxConnectionTypes.SelectedIndex = 0;
+			}
 			lstBoxConnectionTypes.ItemHeight = 30;
 
 			// Called last so the layout is applied once all items and sizes are in place.
@@ -95,8 +104,8 @@ namespace PrivacyIconClientGui.Forms
 		{
 			try
 			{
-				// Both connection entries are added in the constructor, so RefreshData's Contains
-				// checks never add a duplicate. Any item that is not the wireless entry shows the
+				// RefreshData's Contains checks never add a duplicate of an entry added in the
+				// constructor. Any item that is not the wireless entry shows the
 				// wired data.
 				if (lstBoxConnectionTypes.SelectedItem.ToString() == Resources.COMMON_SERVICES_WIRELESS_CNNECTION)
 				{ 
@@ -264,6 +273,10 @@ namespace PrivacyIconClientGui.Forms
 				&& !this.lstBoxConnectionTypes.Items.Contains(Resources.COMMON_SERVICES_WIRELESS_CNNECTION))
 			{
 				this.lstBoxConnectionTypes.Items.Add(Resources.COMMON_SERVICES_WIRELESS_CNNECTION);
+			}
+			if (this.lstBoxConnectionTypes.SelectedIndex < 0 && this.lstBoxConnectionTypes.Items.Count > 0)
+			{
+				this.lstBoxConnectionTypes.SelectedIndex = 0;
 			}
 			// The handler is called directly so the labels update even when the selection has not
 			// changed.
