@@ -470,7 +470,7 @@ namespace PrivacyIconClientGui.Forms
                 if (extendedDisplayParameters.DisplayParameters[0].UpperLeftX != 0 || extendedDisplayParameters.DisplayParameters[0].UpperLeftY != 0)
                 {
                     var isSwitched = false;
-                    for (var i = 1; i < screenLength && !isSwitched; i++)
+                    for (var i = 1; i < screenLength && i < dataInfo._KVM.maxDisplayNumber && !isSwitched; i++)
                     {
                         if (extendedDisplayParameters.DisplayParameters[i].UpperLeftX == 0 && extendedDisplayParameters.DisplayParameters[i].UpperLeftY == 0)
                         {
@@ -512,11 +512,11 @@ namespace PrivacyIconClientGui.Forms
                 }
                 // Extra pipes beyond the reported screens get slots that copy slot 0's size and
                 // origin but keep their own pipe byte. With 1 screen and 3 active pipes the loop
-                // runs for index 1 and 2 only, since the bound is activeDisplays - screenLength =
-                // 2.
+                // runs for index 1 and 2, since the bound is activeDisplays. No slot past the
+                // maximum display number is filled.
                 if (activeDisplays > screenLength)
                 {
-                    for (indexCount = screenLength; indexCount <= activeDisplays - screenLength; indexCount++)
+                    for (indexCount = screenLength; indexCount < activeDisplays && indexCount < dataInfo._KVM.maxDisplayNumber; indexCount++)
                     {
                         extendedDisplayParameters.DisplayParameters[indexCount].IsActive = 1;
                         extendedDisplayParameters.DisplayParameters[indexCount].SizeX = extendedDisplayParameters.DisplayParameters[0].SizeX;
