@@ -373,13 +373,13 @@ namespace PrivacyIconClientGui.Forms
                     if (addScrollWidth)
                     {
                         addScrollWidth = false;
-                        this.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, this.Size.Height);
-                        mainPanel.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, mainPanel.Size.Height);
-                        panelMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, panelMainContainer.Size.Height);
-                        tabMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, tabMainContainer.Size.Height);
-                        tabGeneral.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, tabGeneral.Size.Height);
-                        tabAMT.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, tabAMT.Size.Height);
-                        tabCommonSrv.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, tabCommonSrv.Size.Height);
+                        this.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        mainPanel.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        panelMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabGeneral.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabAMT.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabCommonSrv.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
                     }
                 }
                 else
@@ -387,13 +387,13 @@ namespace PrivacyIconClientGui.Forms
                     if (!addScrollWidth)
                     {
                         addScrollWidth = true;
-                        this.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.Size.Height);
-                        mainPanel.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, mainPanel.Size.Height);
-                        panelMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, panelMainContainer.Size.Height);
-                        tabMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, tabMainContainer.Size.Height);
-                        tabGeneral.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, tabGeneral.Size.Height);
-                        tabAMT.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, tabAMT.Size.Height);
-                        tabCommonSrv.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, tabCommonSrv.Size.Height);
+                        this.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        mainPanel.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        panelMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabGeneral.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabAMT.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                        tabCommonSrv.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
                     }
                 }
             }
