@@ -329,6 +329,10 @@ namespace PrivacyIconClientGui.Forms
                     {
                         Invoke(new ShowNotificationDelegate(notificationBalloon.ShowNotification), evData, guiStrings.lastEventLocalized.BalloonTipText);
                     }
+                    else
+                    {
+                        notificationBalloon.ShowNotification(evData, guiStrings.lastEventLocalized.BalloonTipText);
+                    }
 
                     // The reboot prompt for a provisioned system is tied to the notification
                     // setting. With user notifications off, no dialog is shown.
@@ -602,13 +606,13 @@ namespace PrivacyIconClientGui.Forms
                 if (addScrollWidth)
                 {
                     addScrollWidth = false;
-                    this.MinimumSize = this.MinimumSize + new Size(SystemInformation.VerticalScrollBarWidth, Size.Height);             
-                    this.mainPanel.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, this.mainPanel.Size.Height);
-                    this.panelMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, this.panelMainContainer.Size.Height);
-                    this.tabMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, this.tabMainContainer.Size.Height);
-                    this.tabGeneral.MinimumSize +=  new Size(SystemInformation.VerticalScrollBarWidth, this.tabGeneral.Size.Height);
-                    this.tabAMT.MinimumSize +=  new Size(SystemInformation.VerticalScrollBarWidth, this.tabAMT.Size.Height);
-                    this.tabCommonSrv.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, this.tabCommonSrv.Size.Height);
+                    this.MinimumSize = this.MinimumSize + new Size(SystemInformation.VerticalScrollBarWidth, 0);             
+                    this.mainPanel.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.panelMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabMainContainer.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabGeneral.MinimumSize +=  new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabAMT.MinimumSize +=  new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabCommonSrv.MinimumSize += new Size(SystemInformation.VerticalScrollBarWidth, 0);
 
                 }
             
@@ -618,13 +622,13 @@ namespace PrivacyIconClientGui.Forms
                 if (addScrollWidth == false)
                 {
                     addScrollWidth = true;
-                    this.MinimumSize = this.MinimumSize - new Size(SystemInformation.VerticalScrollBarWidth, Size.Height);
-                    this.mainPanel.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.mainPanel.Size.Height);
-                    this.panelMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.panelMainContainer.Size.Height);
-                    this.tabMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.tabMainContainer.Size.Height);
-                    this.tabGeneral.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.tabGeneral.Size.Height);
-                    this.tabAMT.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.tabAMT.Size.Height);
-                    this.tabCommonSrv.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, this.tabCommonSrv.Size.Height);
+                    this.MinimumSize = this.MinimumSize - new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.mainPanel.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.panelMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabMainContainer.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabGeneral.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabAMT.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
+                    this.tabCommonSrv.MinimumSize -= new Size(SystemInformation.VerticalScrollBarWidth, 0);
                 }    
             }
         }
