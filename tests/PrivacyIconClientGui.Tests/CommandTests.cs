@@ -136,6 +136,7 @@ namespace PrivacyIconClientGui.Tests
             {
                 program.Select("cbUCLanguages", 2);
                 program.Select("cbMEMessageSize", 1);
+                program.ClickTrayItem("Open"); // opening the window again keeps the choices that wait for Apply
                 program.Click("btnApply_Click");
                 ProgramRun.WaitFor(() => Firmware.Value("userConsent.language") == "2", "the new language");
                 Assert.Equal("2", Firmware.Value("userConsent.zoom"));

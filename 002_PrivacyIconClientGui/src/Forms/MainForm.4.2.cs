@@ -121,6 +121,7 @@ namespace PrivacyIconClientGui.Forms
                 this.cbUCLanguages.DisplayMember = "Value";
                 this.cbUCLanguages.ValueMember = "Key";
 
+                int pendingSize = this.cbMEMessageSize.SelectedIndex;
                 this.cbMEMessageSize.Items.Clear();
                 this.cbMEMessageSize.Items.Add(new ItemValue(guiStrings.commonSrvTab.CBRegular, UCZooms.NoZoom));
                 this.cbMEMessageSize.Items.Add(new ItemValue(guiStrings.commonSrvTab.CBLarge, UCZooms.Zoom_x2));
@@ -155,10 +156,10 @@ namespace PrivacyIconClientGui.Forms
                 // state is saved here and restored after the loop, so showing the stored zoom does
                 // not change whether Apply is enabled.
                 bool applyBttnState = this.btnApply.Enabled;
-                // Cleared first so that, when no item matches the stored zoom, the combo shows no
-                // selection rather than a stale one.
-                this.cbMEMessageSize.SelectedIndex = -1;
-                for (int i = 0; i < this.cbMEMessageSize.Items.Count; i++)
+                // A pending choice stays selected. Otherwise the stored zoom is selected, or no
+                // item when none matches it, rather than a stale one.
+                this.cbMEMessageSize.SelectedIndex = indexZoom != 0 && pendingSize < this.cbMEMessageSize.Items.Count ? pendingSize : -1;
+                for (int i = 0; this.cbMEMessageSize.SelectedIndex == -1 && i < this.cbMEMessageSize.Items.Count; i++)
                 {
                     ItemValue valueItem = this.cbMEMessageSize.Items[i] as ItemValue;
                     if (valueItem != null)
@@ -263,9 +264,9 @@ namespace PrivacyIconClientGui.Forms
             this.cbUCLanguages.MaximumSize = this.cbMEMessageSize.MaximumSize =
                 this.lbl_UserConsentPolicyValue.MaximumSize = new Size(comboSize, 0);
 
-            // A zero marker means nothing is pending, so Apply is turned off. A non-zero marker
-            // leaves Apply in whatever state it already had.
-            if ((int)this.cbUCLanguages.Tag == 0)
+            // Zero markers on both combos mean nothing is pending, so Apply is turned off. Any
+            // non-zero marker leaves Apply in whatever state it already had.
+            if ((int)this.cbUCLanguages.Tag == 0 && (int)this.cbMEMessageSize.Tag == 0)
             {
                 this.btnApply.Enabled = false;
             }
