@@ -529,6 +529,9 @@ namespace PrivacyIconClientGui.Forms
             base.WndProc(ref m);
         }
 
+        // Event types whose toast failed since the last resend tick.
+        private readonly HashSet<Definitions.EEventType> toastsAwaitingResend = new HashSet<Definitions.EEventType>();
+
         private void notifyIcon_BalloonTipFailed(object sender, EventArgs e)
         {
             if (this.InvokeRequired) // solve thumbnails not shown on windows forms version
@@ -572,6 +575,7 @@ namespace PrivacyIconClientGui.Forms
                         return;
                     }
                 }
+                toastsAwaitingResend.Add(balloonEventType);
             }
 
             // The resend timer is started only if it is not already running, so there is one cycle
@@ -587,7 +591,10 @@ namespace PrivacyIconClientGui.Forms
         private void timer_ResendToast_tick(object sender, EventArgs e)
         {
             Log.Verbose("timer_ResendToast_tick");
-            // Every pending entry is shown again on each tick.
+            // Entries that did not fail again since the previous resend are dropped, and each
+            // tick shows the toasts still queued once more.
+            failedToasts.RemoveAll(t => !toastsAwaitingResend.Contains(t._eventData.EventType));
+            toastsAwaitingResend.Clear();
             foreach (ToastResendData toast in failedToasts)
             {
                 notificationBalloon.ShowNotification(toast._eventData, toast._balloonTipText);
