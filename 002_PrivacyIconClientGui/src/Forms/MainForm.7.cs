@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -13,6 +14,9 @@ namespace PrivacyIconClientGui.Forms
 {
 	public sealed partial class MainForm : Form
 	{
+		// Event types whose toast failed since the last resend tick.
+		private readonly HashSet<EEventType> toastsAwaitingResend = new HashSet<EEventType>();
+
 		private void UpdateFCFH_UI_ByState()
 		{
 			Log.Verbose($"UpdateFCFH_UI_ByState {dataInfo._AMTInfo.AMTConnectionType} {dataInfo._AMTInfo.RemoteAccessConnectionStatus} {dataInfo._AMTInfo.RemoteAccessTrigger} {_isFCFHEnabled}");
@@ -514,6 +518,7 @@ namespace PrivacyIconClientGui.Forms
 					return;
 				}
 			}
+			toastsAwaitingResend.Add(balloonEventType);
 			// A single timer resends every queued toast, so it is only started when it is not
 			// already running.
 			if (!timer_ResendToast.Enabled)
@@ -525,8 +530,10 @@ namespace PrivacyIconClientGui.Forms
 		private void timer_ResendToast_tick(object sender, EventArgs e)
 		{
 			Log.Verbose("timer_ResendToast_tick");
-			// Entries are only removed in the failure handler, so each tick shows every toast
-			// still queued again.
+			// Entries that did not fail again since the previous resend are dropped, and each
+			// tick shows the toasts still queued once more.
+			failedToasts.RemoveAll(t => !toastsAwaitingResend.Contains(t._eventData.EventType));
+			toastsAwaitingResend.Clear();
 			foreach (ToastResendData evToastResendData in failedToasts)
 			{
 				notificationBalloon.ShowNotification(evToastResendData._eventData, evToastResendData._balloonTipText);
