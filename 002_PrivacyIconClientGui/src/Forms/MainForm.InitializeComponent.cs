@@ -1380,10 +1380,16 @@ namespace PrivacyIconClientGui.Forms
             this.tabPsr.ResumeLayout(false);
             this.tblPsrTabContainer.ResumeLayout(false);
             this.tblPsrTabContainer.PerformLayout();
+            this.gbUpid.ResumeLayout(false);
+            this.gbUpid.PerformLayout();
             this.tblUpid.ResumeLayout(false);
             this.tblUpid.PerformLayout();
+            this.gbPsr.ResumeLayout(false);
+            this.gbPsr.PerformLayout();
             this.tblPsr.ResumeLayout(false);
             this.tblPsr.PerformLayout();
+            this.gbBrand.ResumeLayout(false);
+            this.gbBrand.PerformLayout();
             this.tblBrand.ResumeLayout(false);
             this.tblBrand.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.picIntelLogo)).EndInit();
