@@ -354,7 +354,7 @@ namespace PrivacyIconClientGui
 				if (extendedDisplayParameters.DisplayParameters[0].UpperLeftX != 0 || extendedDisplayParameters.DisplayParameters[0].UpperLeftY != 0)
 				{
 					bool offsetDisplayFound = false;
-					for (int used = 1; used < displayParametersCount && !offsetDisplayFound; used++)
+					for (int used = 1; used < displayParametersCount && used < dataInfo._KVM.maxDisplayNumber && !offsetDisplayFound; used++)
 					{
 						if (extendedDisplayParameters.DisplayParameters[used].UpperLeftX == 0 && extendedDisplayParameters.DisplayParameters[used].UpperLeftY == 0)
 						{
@@ -397,11 +397,10 @@ namespace PrivacyIconClientGui
 				}
 				if (workingPipes > displayParametersCount)
 				{
-					// This loop only covers slots from displayParametersCount up to
-					// workingPipes-displayParametersCount inclusive. Example: with 1 screen and 3
-					// non-zero pipes it fills slots 1 and 2. With 2 screens and 3 pipes the upper
-					// bound is 1, so it fills nothing.
-					for(int i = displayParametersCount; i <= (workingPipes-displayParametersCount); i++)
+					// This loop covers slots from displayParametersCount up to, but not including,
+					// workingPipes, within the array size. Example: with 1 screen and 3 non-zero
+					// pipes it fills slots 1 and 2. With 2 screens and 3 pipes it fills slot 2.
+					for(int i = displayParametersCount; i < workingPipes && i < dataInfo._KVM.maxDisplayNumber; i++)
 					{
 						extendedDisplayParameters.DisplayParameters[i].IsActive = 1;
 						extendedDisplayParameters.DisplayParameters[i].SizeX = extendedDisplayParameters.DisplayParameters[0].SizeX;
