@@ -30,7 +30,7 @@ namespace PrivacyIconClientGui
                 try
                 {
                     userVariablesKey = keyCurrentUser.OpenSubKey(PICON_USER_STATE_VARIABLES);
-                    String returnValue = (String)userVariablesKey.GetValue("RedirectionState");
+                    String returnValue = (String)userVariablesKey.GetValue("RedirectionState", "00");
                     userVariablesKey.Close();
                     return returnValue;
                 }
@@ -327,7 +327,7 @@ namespace PrivacyIconClientGui
                 try
                 {
                     userVariablesKey = keyCurrentUser.OpenSubKey(PICON_USER_STATE_VARIABLES);
-                    bool returnValue = (Convert.ToInt32(userVariablesKey.GetValue("IsFormOpen")) > 0) ? true : false;
+                    bool returnValue = ReadFlag(userVariablesKey.GetValue("IsFormOpen"));
                     userVariablesKey.Close();
 
                     return returnValue;
@@ -343,8 +343,7 @@ namespace PrivacyIconClientGui
                 try
                 {
                     userVariablesKey = keyCurrentUser.CreateSubKey(PICON_USER_STATE_VARIABLES);
-                    // Stored as "True"/"False". The getter's Convert.ToInt32 does not parse that
-                    // form and falls back to false.
+                    // Stored as "True"/"False". The getter reads that form as well as numeric values.
                     userVariablesKey.SetValue("IsFormOpen", value.ToString());
                     userVariablesKey.Close();
                 }
@@ -362,7 +361,7 @@ namespace PrivacyIconClientGui
                 try
                 {
                     userVariablesKey = keyCurrentUser.OpenSubKey(PICON_USER_STATE_VARIABLES);
-                    bool returnValue = (Convert.ToInt32(userVariablesKey.GetValue("StartApplicationNextLogin")) > 0) ? true : false;
+                    bool returnValue = ReadFlag(userVariablesKey.GetValue("StartApplicationNextLogin"));
                     userVariablesKey.Close();
 
                     return returnValue;
@@ -389,6 +388,14 @@ namespace PrivacyIconClientGui
         }
         
         #endregion
+
+        private static bool ReadFlag(object value)
+        {
+            bool flag;
+            if (Boolean.TryParse(Convert.ToString(value), out flag))
+                return flag;
+            return Convert.ToInt32(value) > 0;
+        }
 
         #region CTOR/DTOR
         // CTOR & DTOR
