@@ -449,10 +449,11 @@ namespace PrivacyIconClientGui.Forms
                     // Slot 0 must hold the display whose upper-left corner is the origin. For
                     // example, if slot 0 is at (1920,0) and slot 1 is at (0,0), all six fields of
                     // the two slots are swapped, so slot 0 ends up at (0,0) and slot 1 at
-                    // (1920,0). Only the first origin display below screensNum is swapped. If no
-                    // display sits at the origin, the order stays as reported.
+                    // (1920,0). Only the first origin display below screensNum and
+                    // maxDisplayNumber is swapped. If no display sits at the origin, the order
+                    // stays as reported.
                     bool valModified = false;
-                    for (int i = 1; i < screensNum && !valModified; i++)
+                    for (int i = 1; i < screensNum && i < dataInfo._KVM.maxDisplayNumber && !valModified; i++)
                     {
                         if (extendedDisplayParameters.DisplayParameters[i].UpperLeftX == 0 &&
                             extendedDisplayParameters.DisplayParameters[i].UpperLeftY == 0)
