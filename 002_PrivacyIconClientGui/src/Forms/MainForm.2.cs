@@ -95,6 +95,7 @@ namespace PrivacyIconClientGui.Forms
 				cbUCLanguages.DisplayMember = "Value";
 				cbUCLanguages.ValueMember = "Key";
 
+				int pendingSize = cbMEMessageSize.SelectedIndex;
 				cbMEMessageSize.Items.Clear();
 				cbMEMessageSize.Items.Add(new ItemValue(guiStrings.commonSrvTab.CBRegular, UCZooms.NoZoom));
 				cbMEMessageSize.Items.Add(new ItemValue(guiStrings.commonSrvTab.CBLarge, UCZooms.Zoom_x2));
@@ -130,11 +131,11 @@ namespace PrivacyIconClientGui.Forms
 				// afterwards.
 				bool openObjectStatus = btnApply.Enabled;
 
-				// message size
-				cbMEMessageSize.SelectedIndex = -1;
-				// This selects the item whose zoom matches the device. If none matches (for
-				// example AutoZoom with version 10), the selection stays -1.
-				for (int i = 0; i < cbMEMessageSize.Items.Count; i++)
+				// message size: a pending choice stays selected
+				cbMEMessageSize.SelectedIndex = selectMESizeIndex != 0 && pendingSize < cbMEMessageSize.Items.Count ? pendingSize : -1;
+				// Otherwise this selects the item whose zoom matches the device. If none matches
+				// (for example AutoZoom with version 10), the selection stays -1.
+				for (int i = 0; cbMEMessageSize.SelectedIndex == -1 && i < cbMEMessageSize.Items.Count; i++)
 				{
 					ItemValue item = cbMEMessageSize.Items[i] as ItemValue;
 					if (item != null && item.Value == dataInfo.userConsent.Zoom)
@@ -229,9 +230,8 @@ namespace PrivacyIconClientGui.Forms
 			cbUCLanguages.MinimumSize = cbMEMessageSize.MinimumSize = lbl_UserConsentPolicyValue.MinimumSize = new Size(width, 0);
 			cbUCLanguages.MaximumSize = cbMEMessageSize.MaximumSize = lbl_UserConsentPolicyValue.MaximumSize = new Size(width, 0);
 
-			// Only the language tag is checked. A pending size change alone does not keep Apply
-			// enabled.
-			if ((int)cbUCLanguages.Tag == 0)
+			// Apply is turned off only when neither a language nor a size change is pending.
+			if ((int)cbUCLanguages.Tag == 0 && (int)cbMEMessageSize.Tag == 0)
 			{
 				btnApply.Enabled = false;
 			}
