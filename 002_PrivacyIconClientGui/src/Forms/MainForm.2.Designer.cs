@@ -242,6 +242,10 @@ namespace PrivacyIconClientGui.Forms
                     {
                         this.Invoke(new ShowNotificationDelegate(notificationBalloon.ShowNotification), new object[] { evData, guiStrings.lastEventLocalized.BalloonTipText });
                     }
+                    else
+                    {
+                        notificationBalloon.ShowNotification(evData, guiStrings.lastEventLocalized.BalloonTipText);
+                    }
                 }
                 if (refreshOnlyEventHistory)
                 {
