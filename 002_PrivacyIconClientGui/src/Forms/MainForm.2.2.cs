@@ -474,29 +474,29 @@ namespace PrivacyIconClientGui.Forms
                     {
                         if (extendedDisplayParameters.DisplayParameters[i].UpperLeftX == 0 && extendedDisplayParameters.DisplayParameters[i].UpperLeftY == 0)
                         {
-                            var tempVal = extendedDisplayParameters.DisplayParameters[0].IsActive;
+                            var isActive = extendedDisplayParameters.DisplayParameters[0].IsActive;
                             extendedDisplayParameters.DisplayParameters[0].IsActive = extendedDisplayParameters.DisplayParameters[i].IsActive;
-                            extendedDisplayParameters.DisplayParameters[i].IsActive = tempVal;
+                            extendedDisplayParameters.DisplayParameters[i].IsActive = isActive;
 
-                            var tempVal1 = extendedDisplayParameters.DisplayParameters[0].SizeX;
+                            var sizeX = extendedDisplayParameters.DisplayParameters[0].SizeX;
                             extendedDisplayParameters.DisplayParameters[0].SizeX = extendedDisplayParameters.DisplayParameters[i].SizeX;
-                            extendedDisplayParameters.DisplayParameters[i].SizeX = tempVal1;
+                            extendedDisplayParameters.DisplayParameters[i].SizeX = sizeX;
 
-                            var tempVal2 = extendedDisplayParameters.DisplayParameters[0].SizeY;
+                            var sizeY = extendedDisplayParameters.DisplayParameters[0].SizeY;
                             extendedDisplayParameters.DisplayParameters[0].SizeY = extendedDisplayParameters.DisplayParameters[i].SizeY;
-                            extendedDisplayParameters.DisplayParameters[i].SizeY = tempVal2;
+                            extendedDisplayParameters.DisplayParameters[i].SizeY = sizeY;
 
-                            var tempVal3 = extendedDisplayParameters.DisplayParameters[0].UpperLeftX;
+                            var upperLeftX = extendedDisplayParameters.DisplayParameters[0].UpperLeftX;
                             extendedDisplayParameters.DisplayParameters[0].UpperLeftX = extendedDisplayParameters.DisplayParameters[i].UpperLeftX;
-                            extendedDisplayParameters.DisplayParameters[i].UpperLeftX = tempVal3;
+                            extendedDisplayParameters.DisplayParameters[i].UpperLeftX = upperLeftX;
 
-                            var tempVal4 = extendedDisplayParameters.DisplayParameters[0].UpperLeftY;
+                            var upperLeftY = extendedDisplayParameters.DisplayParameters[0].UpperLeftY;
                             extendedDisplayParameters.DisplayParameters[0].UpperLeftY = extendedDisplayParameters.DisplayParameters[i].UpperLeftY;
-                            extendedDisplayParameters.DisplayParameters[i].UpperLeftY = tempVal4;
+                            extendedDisplayParameters.DisplayParameters[i].UpperLeftY = upperLeftY;
 
-                            var tempVal5 = extendedDisplayParameters.DisplayParameters[0].Pipe;
+                            var pipe = extendedDisplayParameters.DisplayParameters[0].Pipe;
                             extendedDisplayParameters.DisplayParameters[0].Pipe = extendedDisplayParameters.DisplayParameters[i].Pipe;
-                            extendedDisplayParameters.DisplayParameters[i].Pipe = tempVal5;
+                            extendedDisplayParameters.DisplayParameters[i].Pipe = pipe;
 
                             isSwitched = true;
                         }

@@ -178,7 +178,7 @@ namespace PrivacyIconClientGui.Forms
                 // Cross-thread checks are turned off while this handler touches controls from the
                 // alert thread. The previous setting is kept and restored after the notifications
                 // are shown.
-                bool temp1 = Control.CheckForIllegalCrossThreadCalls;
+                bool crossThreadChecks = Control.CheckForIllegalCrossThreadCalls;
                 Control.CheckForIllegalCrossThreadCalls = false;             
                 //Please be careful, this function execute a number of method according to the type of the event
 
@@ -370,7 +370,7 @@ namespace PrivacyIconClientGui.Forms
                         }
                     }
                 }
-                Control.CheckForIllegalCrossThreadCalls = temp1;
+                Control.CheckForIllegalCrossThreadCalls = crossThreadChecks;
 
                 // The tray icon is updated on every alert, whether or not RefreshData ran.
                 UpdateNotificationIcon();
