@@ -101,7 +101,7 @@ namespace PrivacyIconClientGui.DAL
                             {
                                 Log.Verbose("Send INFORMATION_UNAVAILABLE ...");
                                 LMSAlertArgs eventArg = new LMSAlertArgs();
-                                eventArg.AlertId = 44;
+                                eventArg.AlertId = (int)Definitions.EEventType.INFORMATION_UNAVAILABLE;
                                 eventArg.dateTime = DateTime.Now;
 
                                 Forms.MainForm.Alert.RaiseLMSAlert(eventArg);
@@ -111,7 +111,7 @@ namespace PrivacyIconClientGui.DAL
                             {
                                 Log.Verbose("Send SUBSCRIPTION_RESTORED ...");
                                 LMSAlertArgs eventArg = new LMSAlertArgs();
-                                eventArg.AlertId = 45;
+                                eventArg.AlertId = (int)Definitions.EEventType.INFORMATION_AVAILABLE;
                                 eventArg.dateTime = DateTime.Now;
 
                                 Forms.MainForm.Alert.RaiseLMSAlert(eventArg);
