@@ -38,12 +38,12 @@ namespace PrivacyIconClientGui
                 // Refresh upid status
                 try
                 {
-                    bool pDisabledByFw;
-                    dataInfo.GetLmsProvider().Get_PTHI_CommandsClass().GetUPIDFeatureState(out pDisabledByFw);
-                    Log.Verbose("GetUPIDFeatureState=" + pDisabledByFw);
+                    bool upidEnabled;
+                    dataInfo.GetLmsProvider().Get_PTHI_CommandsClass().GetUPIDFeatureState(out upidEnabled);
+                    Log.Verbose("GetUPIDFeatureState=" + upidEnabled);
                     // Any failure to read the state, implemented or not, ends as NotSupported,
                     // which leaves the UPID Disable button checked and both PSR buttons off.
-                    dataInfo._PSRInfo.UpidStatus = pDisabledByFw ? Definitions.EEnabledStatus.Enabled : Definitions.EEnabledStatus.Disabled;
+                    dataInfo._PSRInfo.UpidStatus = upidEnabled ? Definitions.EEnabledStatus.Enabled : Definitions.EEnabledStatus.Disabled;
                 }
                 catch (NotImplementedException ex)
                 {
