@@ -97,8 +97,8 @@ namespace PrivacyIconClientGui.Tests
                 ProgramRun.WaitFor(() => program.OpenWindow("KVMHotkeyModification") != null, "the hot key window");
                 program.CallOnWindow("KVMHotkeyModification", "SelectShortcut", Keys.Control | Keys.Alt | Keys.K);
                 program.ClickOnWindow("KVMHotkeyModification", "btnApply");
-                ProgramRun.WaitFor(() => program.OpenWindow("KVMHotkeyModification") == null, "the hot key window to close");
-                Assert.Equal("Keyboard shortcut:Alt+Ctrl+K", program.Text("lblHotKey"));
+                // The label changes once the dialog has returned, a moment after its window hides.
+                ProgramRun.WaitFor(() => program.Text("lblHotKey") == "Keyboard shortcut:Alt+Ctrl+K", "the new shortcut on the window", 10);
             }
             using (var settings = Registry.CurrentUser.OpenSubKey(@"Software\Intel\PIcon\Setting", true))
             {
