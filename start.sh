@@ -10,6 +10,7 @@ for service in LMS UNS; do
   pgrep -x "$service" >/dev/null || ("$bin/$service" >/dev/null 2>&1 &)
 done
 export MONO_IOMAP=all
+export LD_LIBRARY_PATH="$PWD/$bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 if [ -z "${DISPLAY:-}" ]; then
   exec xvfb-run -a mono "$bin/PrivacyIconClientGui.exe" "$@"
 fi

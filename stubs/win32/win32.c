@@ -1,8 +1,8 @@
 /*
- * Stand-in for the Windows system libraries (user32, kernel32, gdi32, psapi, cfgmgr32, advapi32)
- * that the tray program calls through DllImport. Mono has none of them; the program's
- * PrivacyIconClientGui.exe.config maps each to this library. Only the entry points the program
- * calls are here. What has no counterpart on this machine answers as the system does when the
+ * Stand-in for the Windows system libraries (user32, kernel32, gdi32, psapi, cfgmgr32, advapi32,
+ * and ole32's class activation) that the tray program calls through DllImport. Mono has none of
+ * them; the program's PrivacyIconClientGui.exe.config maps each to this library. Only the entry
+ * points the program calls are here. What has no counterpart on this machine answers as the system does when the
  * thing is absent, and sets the error that GetLastError returns.
  */
 #include <stdint.h>
@@ -162,4 +162,37 @@ int EmptyWorkingSet(void *process)
     (void)process;
     malloc_trim(0);
     return 1;
+}
+
+/*
+ * COM class activation, which Mono's runtime asks of ole32 when the program creates a class from
+ * its CLSID (ComUtils.InterfaceMethodPresent). This Mono aborts the process when that activation
+ * fails, so every class is created as one bare object that has IUnknown alone: asking it for any
+ * other interface, IDispatch among them, fails with E_NOINTERFACE. The program's config does not
+ * reach the runtime's own DllImport, so the build also names this library libole32.so and the
+ * start puts its folder on LD_LIBRARY_PATH.
+ */
+#define E_NOINTERFACE 0x80004002u
+
+typedef struct { uint32_t data1; uint16_t data2, data3; uint8_t data4[8]; } guid_t;
+typedef struct { void **vtable; } com_object_t;
+
+static const guid_t IID_IUnknown = {0, 0, 0, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
+
+static uint32_t QueryInterface(com_object_t *self, const guid_t *iid, void **object)
+{
+    *object = memcmp(iid, &IID_IUnknown, sizeof(guid_t)) == 0 ? self : NULL;
+    return *object ? 0 : E_NOINTERFACE;
+}
+
+static uint32_t AddRef(com_object_t *self) { (void)self; return 1; }
+static uint32_t Release(com_object_t *self) { (void)self; return 1; }
+
+static void *unknown_vtable[] = { (void *)QueryInterface, (void *)AddRef, (void *)Release };
+static com_object_t unknown_object = { unknown_vtable };
+
+uint32_t CoCreateInstance(const guid_t *clsid, void *outer, uint32_t context, const guid_t *iid, void **object)
+{
+    (void)clsid; (void)outer; (void)context;
+    return QueryInterface(&unknown_object, iid, object);
 }
