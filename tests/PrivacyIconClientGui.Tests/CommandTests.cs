@@ -42,6 +42,19 @@ namespace PrivacyIconClientGui.Tests
         }
 
         [Fact]
+        public void ConnectionRequestCancelledWhileTheServiceIsBusyEndsDisconnected()
+        {
+            Firmware.Write(Managed, "feature.AMT=2", "remoteAccess.type=3", "remoteAccess.connectType=2", "remoteAccess.initiateStatus=2,2,2,2,2,2,2,2,2,2", "remoteAccess.userInitiatedEnabled=1", "remoteAccess.policyRule=1");
+            using (var program = ProgramRun.Start())
+            {
+                program.Click("btnRemoteAccessRequest_Click");
+                ProgramRun.WaitFor(() => Firmware.Value("remoteAccess.initiateStatus").Length < 19, "a busy answer");
+                program.Click("btnRemoteAccessRequest_Click");
+                ProgramRun.WaitFor(() => program.Text("lblFCFHConnectionStatusValue") == "Disconnected", "the disconnected status", 10);
+            }
+        }
+
+        [Fact]
         public void RefusedConnectionEndsInTheErrorMessage()
         {
             Firmware.Write(Managed, "feature.AMT=2", "remoteAccess.type=2", "remoteAccess.status=0", "remoteAccess.initiateStatus=2057", "remoteAccess.userInitiatedEnabled=1", "remoteAccess.policyRule=1");

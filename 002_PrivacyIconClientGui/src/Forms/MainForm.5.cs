@@ -788,8 +788,11 @@ namespace PrivacyIconClientGui.Forms
 
             try
             {
-                BackgroundWorkerActions kindOfAction = ((BackgroundWorkerArg)e.Result).action;
-                bool result = ((BackgroundWorkerArg)e.Result).result;
+                // A cancelled worker has no Result to read. Only the connection worker is ever
+                // cancelled, and it runs INITCONNECTION alone, so that is the action to complete.
+                BackgroundWorkerArg workerResult = e.Cancelled ? new BackgroundWorkerArg() { action = BackgroundWorkerActions.INITCONNECTION } : (BackgroundWorkerArg)e.Result;
+                BackgroundWorkerActions kindOfAction = workerResult.action;
+                bool result = workerResult.result;
 
                 switch (kindOfAction)
                 {
