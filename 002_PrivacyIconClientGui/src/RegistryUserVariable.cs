@@ -155,10 +155,8 @@ namespace PrivacyIconClientGui
                 try
                 {
                     userVariablesKey = keyCurrentUser.OpenSubKey(PICON_USER_STATE_VARIABLES);
-                    // Setters store "True"/"False", which Convert.ToInt32 cannot parse, so that
-                    // form ends in the catch and reads as false. Only a positive numeric value
-                    // reads as true.
-                    bool returnValue = (Convert.ToInt32(userVariablesKey.GetValue("OpenGui")) > 0) ? true : false;
+                    // The setter stores "True"/"False"; a positive numeric value reads as true too.
+                    bool returnValue = ReadFlag(userVariablesKey.GetValue("OpenGui"));
                     userVariablesKey.Close();
 
                     return returnValue;
