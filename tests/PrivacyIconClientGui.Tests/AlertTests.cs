@@ -42,6 +42,26 @@ namespace PrivacyIconClientGui.Tests
         }
 
         [Fact]
+        public void EventServiceThatComesBackIsSubscribedToOnceAndItsAlertsArrive()
+        {
+            ShowNotifications(true);
+            string log = Path.Combine(Path.GetTempPath(), "picon-test-" + System.Guid.NewGuid().ToString("N") + ".log");
+            System.Environment.SetEnvironmentVariable("PICON_LOG", log);
+            string state = Firmware.Write(Managed, "uns.alive=false");
+            System.Func<int> subscriptions = () => File.Exists(log) ? File.ReadAllLines(log).Count(l => l.EndsWith("UNS is running ...")) : 0;
+            using (var program = ProgramRun.Start())
+            {
+                ProgramRun.WaitFor(() => subscriptions() == 1, "the service found again", 60);
+                File.WriteAllText(state, File.ReadAllText(state).Replace("uns.alive=false", "uns.alive=true"));
+                System.Threading.Thread.Sleep(15000);
+                Assert.Equal(1, subscriptions());
+                RaiseAlert(state, "0|3|SOL session started|||");
+                ProgramRun.WaitFor(() => program.HistoryRows().Any(r => r.StartsWith("New|") && r.Contains("Console redirection started")), "the event in the history");
+            }
+            System.Environment.SetEnvironmentVariable("PICON_LOG", null);
+        }
+
+        [Fact]
         public void NoNotificationWhenNotificationsAreOff()
         {
             ShowNotifications(false);

@@ -77,10 +77,13 @@ namespace PrivacyIconClientGui.DAL
                         _dataInfo.SubscriptionOk = true;
 
                         // This waits 10 seconds before subscribing again, which blocks this timer
-                        // thread for the whole wait.
+                        // thread for the whole wait. The timer is stopped meanwhile, so that no
+                        // other tick finds the service failed and subscribes a second time.
+                        timer_CheckUNSLive.Stop();
                         System.Threading.Thread.Sleep(10000);
 
                         DataProvider.SubscribeForEvents();
+                        timer_CheckUNSLive.Start();
 
                         // A new COM object is created so that later probes do not reuse the one
                         // that threw.
