@@ -2,8 +2,8 @@
  * Stand-in for the Windows system libraries (user32, kernel32, gdi32, psapi, cfgmgr32, advapi32,
  * and ole32's class activation) that the tray program calls through DllImport. Mono has none of
  * them; the program's PrivacyIconClientGui.exe.config maps each to this library. Only the entry
- * points the program calls are here. What has no counterpart on this machine answers as the system does when the
- * thing is absent, and sets the error that GetLastError returns.
+ * points the program calls are here. What has no counterpart on this machine answers as the
+ * system does when the thing is absent, and sets the error that GetLastError returns.
  */
 #include <stdint.h>
 #include <string.h>

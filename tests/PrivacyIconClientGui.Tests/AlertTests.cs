@@ -44,7 +44,6 @@ namespace PrivacyIconClientGui.Tests
         [Fact]
         public void EventServiceThatComesBackIsSubscribedToOnceAndItsAlertsArrive()
         {
-            ShowNotifications(true);
             string log = Path.Combine(Path.GetTempPath(), "picon-test-" + System.Guid.NewGuid().ToString("N") + ".log");
             System.Environment.SetEnvironmentVariable("PICON_LOG", log);
             string state = Firmware.Write(Managed, "uns.alive=false");
